@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class StackTouchCheck : MonoBehaviour
+{
+	private SombreroStack sombreroStack;
+
+	private void Start()
+	{
+		sombreroStack = GetComponentInParent<SombreroStack>();
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		if (other.GetComponent<SombreroBehaviour>() != null)
+		{
+			Transform sombrero = other.transform;
+			sombrero.GetComponent<SombreroBehaviour>().SetHatOn();
+			sombreroStack.SetSombreroPositions();
+		}
+	}
+}

@@ -11,7 +11,7 @@ using TMPro;
 public class ScoreStore : MonoBehaviour
 {
     public string entryTime;
-    private string path = "https://projects.example/Projekte/TrumpRider/StreamingAssets/";
+    public string path = "https://projects.example/Projekte/TrumpRider/StreamingAssets/";
 
     public InputField playerNameInputField;
     public InputField playerCommentInputField;

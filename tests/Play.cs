@@ -17,7 +17,11 @@ static class Play
 
     public static void Do(this Game game, params string[] commands)
     {
-        foreach (var command in commands) Assert.Equal("", game.Execute(command));
+        foreach (var command in commands)
+        {
+            Assert.Equal("", game.Execute(command));
+            Assert.Equal(0, Engine.errors);
+        }
     }
 
     public static GameObject[] Live(string name) => Engine.Objects.Where(o => o.name == name + "(Clone)").ToArray();

@@ -131,6 +131,7 @@ public partial class Game
         canvas = Make("Canvas", scene);
         var permanentButtons = Make("PermanentButtons", canvas);
         Button("PermanentButtReaction", permanentButtons, () => manager.PermanentButtReaction());
+        Button("ShowHighScoreScreen", permanentButtons, () => manager.ShowHighScoreScreen());
         var startImage = Make("StartImage", canvas);
         var gameOverImage = Make("GameOverImage", canvas);
         var mainMenu = Make("MainMenu", canvas);
@@ -139,7 +140,6 @@ public partial class Game
         Button("ShowHowToPlayScreen", mainMenu, () => manager.ShowHowToPlayScreen());
         Button("ShowHowToPlayText", mainMenu, () => manager.ShowHowToPlayText());
         Button("ShowCreditsText", mainMenu, () => manager.ShowCreditsText());
-        Button("ShowHighScoreScreen", mainMenu, () => manager.ShowHighScoreScreen());
         var howToPlayImage = Make("HowToPlayImage", canvas);
         Button("ShowStartScreen", howToPlayImage, () => manager.ShowStartScreen());
         var howToPlayText = Make("HowToPlayText", canvas);

@@ -53,6 +53,8 @@ public class TestFlyingSombrero : MonoBehaviour
             new Vector3(32.0f, 7.0f, 175.0f)
         };
 
+        audioManager = GameManager.instance.GetComponent<AudioManager>();
+        StartFligth();
     }
 
     //===== Start and End ==============================================================

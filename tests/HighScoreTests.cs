@@ -101,9 +101,9 @@ public class HighScoreTests : IDisposable
     }
 
     [Fact]
-    public void WithTheServerDownTheScreenShowsTheError()
+    public async System.Threading.Tasks.Task WithTheServerDownTheScreenShowsTheError()
     {
-        server.StopAsync().GetAwaiter().GetResult();
+        await server.StopAsync();
         var game = Play.Start(scoreUrl: url);
         game.Do("click ShowHighScoreScreen");
         Assert.StartsWith("Error: ", List(game));

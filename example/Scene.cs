@@ -28,6 +28,7 @@ public partial class Game
         NavMesh.surface = (x, z, area) => (z < SeaEdge ? Sea : Ground) + (area == 3 ? FlightHeight : 0);
         scene = new GameObject("Scene");
         scene.SetActive(false);
+        // In the order their Awake needs: the GameManager's instance first, post-processing before the effects.
         var managerObject = Make("GameManager", scene);
         var gm = managerObject.AddComponent<GameManager>();
         var spawner = managerObject.AddComponent<Spawner>();
@@ -70,7 +71,7 @@ public partial class Game
         var fucktus = Prefab("Fucktus", holder);
         fucktus.AddComponent<FucktusGrow>();
         Agent(fucktus, 3.5f, 0f);
-        Prefab("Stinki", fucktus, 0, 1, 0).transform.localScale = new Vector3(1, 1, 0.1f);
+        Look(Make("Stinki", fucktus, 0, 1, 0)).transform.localScale = new Vector3(1, 1, 0.1f);
         var icon = new GameObject("SombreroIcon", typeof(RectTransform));
         icon.transform.SetParent(holder.transform);
 
@@ -248,12 +249,8 @@ public partial class Game
         return gameObject;
     }
 
-    GameObject Prefab(string name, GameObject parent, float x = 0, float y = 0, float z = 0)
-    {
-        var prefab = Look(Make(name, parent, x, y, z));
-        if (parent.name == "Prefabs") prefabs[name] = prefab;
-        return prefab;
-    }
+    // Prefabs are kept under an inactive holder, out of play.
+    GameObject Prefab(string name, GameObject holder) => prefabs[name] = Look(Make(name, holder));
 
     // A blank placeholder for the art.
     static GameObject Look(GameObject gameObject)

@@ -67,7 +67,7 @@ public partial class Game
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
     static string F(FormattableString text) => text.ToString(CultureInfo.InvariantCulture);
     static string At(Vector3 p) => F($"({p.x:0.0}, {p.y:0.0}, {p.z:0.0})");
-    static string At2(Vector3 p) => F($"({p.x:0.0}, {p.y:0.0})");
+    static string OnMap(Vector3 p) => F($"({p.x:0.0}, {p.y:0.0})");
     static string OnOff(bool on) => on ? "on" : "off";
 
     public string Show()
@@ -132,7 +132,7 @@ public partial class Game
         var children = Enumerable.Range(0, o.transform.childCount).Select(o.transform.GetChild).Where(c => c.gameObject.activeSelf).ToArray();
         if (o.GetComponent<LifeDisplay>() != null) return o.name + ": " + children.Length;
         if (o.GetComponent<Minimap>() is Minimap map)
-            return o.name + ": " + string.Join(" ", children.Select(c => c == map.playerIcon ? F($"you {At2(c.localPosition)} facing {c.rotation.eulerAngles.z:0}") : "sombrero " + At2(c.localPosition)));
+            return o.name + ": " + string.Join(" ", children.Select(c => c == map.playerIcon ? F($"you {OnMap(c.localPosition)} facing {c.rotation.eulerAngles.z:0}") : "sombrero " + OnMap(c.localPosition)));
         return o.name;
     }
 }

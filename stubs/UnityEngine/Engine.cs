@@ -270,7 +270,6 @@ namespace UnityEngine
         public static float deltaTime => Engine.FrameTime;
         public static float time => (float)Engine.now;
         public static float realtimeSinceStartup => (float)Engine.now;
-        public static int frameCount => Engine.frameCount;
     }
 
     public enum KeyCode { Space, Escape }

@@ -94,7 +94,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform => collider.transform;
     }
@@ -115,7 +114,7 @@ namespace UnityEngine
             {
                 if (c.isTrigger || !c.Intersect(ray, out float distance) || distance > maxDistance) continue;
                 maxDistance = distance;
-                hitInfo = new RaycastHit { point = ray.origin + ray.direction * distance, distance = distance, collider = c };
+                hitInfo = new RaycastHit { point = ray.origin + ray.direction * distance, collider = c };
                 found = true;
             }
             return found;
@@ -150,7 +149,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public const float reach = 30f;
+        const float reach = 30f;
         [NonSerialized] int playedFrame = -1;
 
         /// <summary>Whether the beam was fired in the latest frame.</summary>

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         internal Vector3 worldCenter => transform.position + center;
         internal abstract Vector3 ClosestPoint(Vector3 point);
-        internal abstract bool Contains(Vector3 point);
         internal abstract bool Overlaps(Collider other);
         internal abstract bool Intersect(Ray ray, out float distance);
     }
@@ -29,7 +28,6 @@ namespace UnityEngine
             return offset.magnitude <= radius ? point : worldCenter + offset.normalized * radius;
         }
 
-        internal override bool Contains(Vector3 point) => (point - worldCenter).magnitude <= radius;
         internal override bool Overlaps(Collider other) => (other.ClosestPoint(worldCenter) - worldCenter).magnitude < radius;
 
         internal override bool Intersect(Ray ray, out float distance)
@@ -53,7 +51,7 @@ namespace UnityEngine
         internal override Vector3 ClosestPoint(Vector3 p) =>
             new Vector3(Math.Clamp(p.x, min.x, max.x), Math.Clamp(p.y, min.y, max.y), Math.Clamp(p.z, min.z, max.z));
 
-        internal override bool Contains(Vector3 p) => (ClosestPoint(p) - p).magnitude == 0;
+        bool Contains(Vector3 p) => (ClosestPoint(p) - p).magnitude == 0;
 
         internal override bool Overlaps(Collider other)
         {
@@ -125,6 +123,7 @@ namespace UnityEngine
         internal static void Step(GameObject[] all)
         {
             var colliders = Live(all).ToArray();
+            var live = new HashSet<Collider>(colliders);
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
@@ -133,7 +132,7 @@ namespace UnityEngine
                     if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.Overlaps(b)) now.Add(a.id < b.id ? (a, b) : (b, a));
                 }
             var entered = now.Where(p => !touching.Contains(p)).ToArray();
-            var left = touching.Where(p => !now.Contains(p) && colliders.Contains(p.Item1) && colliders.Contains(p.Item2)).ToArray();
+            var left = touching.Where(p => !now.Contains(p) && live.Contains(p.Item1) && live.Contains(p.Item2)).ToArray();
             touching.Clear();
             touching.UnionWith(now);
             foreach (var (a, b) in entered) Tell("OnTriggerEnter", a, b);

@@ -181,8 +181,8 @@ public partial class Game
         (effects.zuckerPanel, effects.zuckerTimeText) = EffectPanel("Zucker", gamePanel);
 
         var highScoreScreen = Make("HighScoreScreen", canvas);
-        var playedTime = Make("PlayedTime", highScoreScreen).AddComponent<Text>();
-        var date = Make("Date", highScoreScreen).AddComponent<Text>();
+        var playedTime = Field("PlayedTime", highScoreScreen);
+        var date = Field("Date", highScoreScreen);
         nameField = Make("Name", highScoreScreen).AddComponent<InputField>();
         commentField = Make("Comment", highScoreScreen).AddComponent<InputField>();
         scoreStore.path = scoreUrl;

@@ -40,8 +40,7 @@ public partial class Game
             case "hold" when words.Length > 1:
             case "release" when words.Length > 1:
                 bool hold = words[0].ToLowerInvariant() == "hold";
-                float value = 1f;
-                if (words.Length > 2 && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out value)) rest = string.Join(" ", words.Skip(1).SkipLast(1));
+                if (words.Length > 2 && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out float value)) rest = string.Join(" ", words.Skip(1).SkipLast(1));
                 else value = 1f;
                 var axis = axes.FirstOrDefault(a => string.Equals(a, rest, StringComparison.OrdinalIgnoreCase));
                 if (axis != null) Input.SetAxis(axis, hold ? value : 0f);

@@ -116,10 +116,8 @@ public class HighScoreTests : IDisposable
         game.Do("click NewGame", "wait 1", "click ShowHighScoreScreen", "type name Ann", "click SaveScoreList");
         var row = new GameObject("Row");
         var line = row.AddComponent<HighScoreLine>();
-        var fields = new TMP_Text[4];
-        (line.timeStampField, line.playerNameField, line.scoreField, line.commentField) =
-            ((TextMeshProUGUI)(fields[0] = row.AddComponent<TextMeshProUGUI>()), (TextMeshProUGUI)(fields[1] = row.AddComponent<TextMeshProUGUI>()),
-             (TextMeshProUGUI)(fields[2] = row.AddComponent<TextMeshProUGUI>()), (TextMeshProUGUI)(fields[3] = row.AddComponent<TextMeshProUGUI>()));
+        var fields = new[] { row.AddComponent<TextMeshProUGUI>(), row.AddComponent<TextMeshProUGUI>(), row.AddComponent<TextMeshProUGUI>(), row.AddComponent<TextMeshProUGUI>() };
+        (line.timeStampField, line.playerNameField, line.scoreField, line.commentField) = (fields[0], fields[1], fields[2], fields[3]);
         string stamp = game.manager.GetComponent<ScoreStore>().entryTime;
         line.Fill(stamp, "Bob", 6000, "hi");
         Assert.Equal(new[] { stamp, "Bob", "100:00", "hi" }, fields.Select(f => f.text));

@@ -84,9 +84,9 @@ public class PlayerControl : MonoBehaviour {
     rotDirection = Input.GetAxis("Vertical") >= 0 ? 1 : -1;
     effectiveSpeed = Mathf.Lerp(effectiveSpeed, speed * zuckerSpeedFactor * krautSpeedFactor * Time.deltaTime, 0.2f);
     effectiveRotationSpeed = Mathf.Lerp(effectiveRotationSpeed, rotationSpeed * zuckerSpeedFactor * krautSpeedFactor * Time.deltaTime, 0.2f);
-    // Tilt grows with both steering and throttle. Above 180 degrees the euler z wraps, so the lerp
-    // starts from the wrapped value.
-    float newZRot = Mathf.Lerp(transform.rotation.eulerAngles.z, Input.GetAxis("Horizontal") * Input.GetAxis("Vertical") * rotDirection * inverseFactor * zRotFactor, 0.2f);
+    // Tilt grows with both steering and throttle. The euler z lies in 0..360, so it is taken back
+    // to a signed angle before the lerp.
+    float newZRot = Mathf.Lerp(Mathf.DeltaAngle(0f, transform.rotation.eulerAngles.z), Input.GetAxis("Horizontal") * Input.GetAxis("Vertical") * rotDirection * inverseFactor * zRotFactor, 0.2f);
     var newRotation = new Vector3 (
       transform.rotation.eulerAngles.x,
       transform.rotation.eulerAngles.y,

@@ -35,6 +35,9 @@ public class PlayTests
         float heading = cart.rotation.eulerAngles.y, tilt = cart.rotation.eulerAngles.z;
         Assert.InRange(heading, 20f, 90f);
         Assert.InRange(tilt, 15f, 20f);
+        game.Do("hold Horizontal -1", "wait 0.3");
+        Assert.InRange(cart.rotation.eulerAngles.z - 360f, -20f, -15f);
+        Assert.Contains(" screen (", game.Show().Split('\n').Single(line => line.StartsWith("cart ")));
         game.Do("release Horizontal", "release Vertical", "press f", "wait 5");
         Assert.Equal(Game.Ground + Game.FlightHeight, cart.position.y, 0);
         Assert.Contains("flying", game.Show());

@@ -257,6 +257,7 @@ public class GameManager : MonoBehaviour {
 		foreach (GameObject g in sombreroList) {
 			g.GetComponent<SombreroBehaviour> ().Freeze ();
 		}
+		audioManager.PauseSounds ();
 		// Clearing gamePlaying is what ends CheckGameStatLoop at its next check.
 		gamePlaying = false;
 	}

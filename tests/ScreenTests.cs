@@ -18,16 +18,20 @@ public class ScreenTests
     public void PermanentButtonPausesAndPlayContinues()
     {
         var game = Play.Start();
-        game.Do("click NewGame", "wait 1.1", "click PermanentButtReaction", "wait 2");
+        game.Do("click NewGame", "press 1", "wait 8.2");
+        Assert.Contains("Flap", game.Show());
+        game.Do("click PermanentButtReaction", "wait 2");
         var screen = game.Show();
         Assert.Contains("  StartImage\n  MainMenu\n    [NewGame]\n    [Play]\n", screen);
-        Assert.Contains("GamePanel\n    Time: 00:01\n", screen);
+        Assert.Contains("GamePanel\n    Time: 00:08\n", screen);
         Assert.Contains("cursor: default", screen);
+        Assert.Contains("sounds: none", screen);
         game.Do("click ShowHowToPlayScreen", "click ShowStartScreen");
         Assert.Contains("[Play]", game.Show());
         game.Do("click Play", "wait 1");
         screen = game.Show();
-        Assert.Contains("Time: 00:02", screen);
+        Assert.Contains("Time: 00:09", screen);
+        Assert.Contains("Flap", screen);
         Assert.DoesNotContain("MainMenu", screen);
     }
 

@@ -53,6 +53,7 @@ public class Spawner : MonoBehaviour
 			sombrero.GetComponent<SombreroBehaviour>().maxShots = currentLevel.normalSombreroMaxShots;
 			NavMeshAgent agent = sombrero.GetComponent<NavMeshAgent>();
 			agent.Warp(spawnPos);
+			agent.speed = currentLevel.normalSombreroSpeed;
 			GameManager.instance.sombreroList.Add(sombrero);
 			sombrero.GetComponent<SombreroBehaviour>().StartWandering();
 		}

@@ -67,6 +67,11 @@ public class GameFlowTests
         Assert.Contains("Level: Second Level", game.Show());
         Assert.Contains("Sombrero red walking price 50", game.Show());
         Assert.Equal(8 + 15 + 1, game.manager.sombreroList.Count);
+        var wave = game.manager.sombreroList.Skip(8).Select(h => h.GetComponent<NavMeshAgent>()).ToArray();
+        var before = wave.Select(a => (a.destination - a.transform.position).magnitude).ToArray();
+        game.Do("wait 1");
+        for (int i = 0; i < wave.Length; i++)
+            Assert.Equal(before[i] - (i < 15 ? 11f : 16f), (wave[i].destination - wave[i].transform.position).magnitude, 0);
         game.Do("press 4", "wait 0.2");
         Assert.Contains("Level: Open End Level", game.Show());
         game.Do("press 0", "wait 0.2");

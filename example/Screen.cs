@@ -84,7 +84,7 @@ public partial class Game
         var agent = player.GetComponent<NavMeshAgent>();
         bool flying = (agent.areaMask & 1) == 0, blinking = player.transform.Find("Hull").GetComponent<Renderer>().sharedMaterial == ghost;
         bool stars = player.transform.Find("Stars").GetChild(0).gameObject.activeSelf;
-        s.AppendLine(F($"cart {At(player.transform.position)} heading {euler.y:0} tilt {(euler.z > 180 ? euler.z - 360 : euler.z):0.0} {(flying ? "flying" : "driving")}")
+        s.AppendLine(F($"cart {At(player.transform.position)} heading {euler.y:0} tilt {Mathf.DeltaAngle(0f, euler.z):0.0} {(flying ? "flying" : "driving")}")
             + (blinking ? " blinking" : "") + (stars ? " stars" : "") + (player.GetComponent<GunAnimations>().bulletBeam.isPlaying ? " shooting" : "")
             + F($" hats on head {manager.hatOnSombreros.Count} near sombreros {manager.nearSombreros.Count} ") + OnScreen(player.transform.position));
         foreach (var o in Engine.Objects.ToArray())

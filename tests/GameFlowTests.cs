@@ -8,6 +8,8 @@ public class GameFlowTests
     static readonly Vector3[] spawnPoints = { new Vector3(40.5f, 7.5f, 25.6f), new Vector3(17.2f, 7.5f, 13.6f), new Vector3(58, 7.5f, 12) };
     static readonly Vector3[] villages = { new Vector3(108.7f, 7f, 103.53f), new Vector3(169.82f, 7f, 169.92f), new Vector3(175f, 7f, 41), new Vector3(32, 7f, 175f) };
 
+    static float DistanceLeft(NavMeshAgent agent) => (agent.destination - agent.transform.position).magnitude;
+
     [Fact]
     public void NewGameStartsTheBeginnerLevelAndSombrerosWalkToTheVillages()
     {
@@ -19,13 +21,13 @@ public class GameFlowTests
         var hats = Play.Live("Sombrero");
         Assert.Equal(8, hats.Length);
         Assert.All(hats, h => Assert.Contains(spawnPoints, p => (p - h.transform.position).magnitude < 0.5f));
-        var before = hats.Select(h => (h.GetComponent<NavMeshAgent>().destination - h.transform.position).magnitude).ToArray();
+        var agents = hats.Select(h => h.GetComponent<NavMeshAgent>()).ToArray();
+        var before = agents.Select(DistanceLeft).ToArray();
         game.Wait(1f);
-        for (int i = 0; i < hats.Length; i++)
+        for (int i = 0; i < agents.Length; i++)
         {
-            var agent = hats[i].GetComponent<NavMeshAgent>();
-            Assert.Contains(agent.destination, villages);
-            Assert.Equal(before[i] - 8f, (agent.destination - hats[i].transform.position).magnitude, 0);
+            Assert.Contains(agents[i].destination, villages);
+            Assert.Equal(before[i] - 8f, DistanceLeft(agents[i]), 0);
         }
     }
 
@@ -68,10 +70,10 @@ public class GameFlowTests
         Assert.Contains("Sombrero red walking price 50", game.Show());
         Assert.Equal(8 + 15 + 1, game.manager.sombreroList.Count);
         var wave = game.manager.sombreroList.Skip(8).Select(h => h.GetComponent<NavMeshAgent>()).ToArray();
-        var before = wave.Select(a => (a.destination - a.transform.position).magnitude).ToArray();
+        var before = wave.Select(DistanceLeft).ToArray();
         game.Do("wait 1");
         for (int i = 0; i < wave.Length; i++)
-            Assert.Equal(before[i] - (i < 15 ? 11f : 16f), (wave[i].destination - wave[i].transform.position).magnitude, 0);
+            Assert.Equal(before[i] - (i < 15 ? 11f : 16f), DistanceLeft(wave[i]), 0);
         game.Do("press 4", "wait 0.2");
         Assert.Contains("Level: Open End Level", game.Show());
         game.Do("press 0", "wait 0.2");

@@ -224,8 +224,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Starts the status loop again, so Play should be called only after Freeze has cleared
-	/// gamePlaying, or two loops run.
+	/// Starts the status loop again; Freeze stops it by its name.
 	/// </summary>
 	public void Play () {
 		Cursor.SetCursor (mousePointer, hotspot, CursorMode.Auto);
@@ -242,7 +241,7 @@ public class GameManager : MonoBehaviour {
 		// gamePlaying must be true before the coroutine starts, or its loop exits at once.
 		gamePlaying = true;
 		paused = false;
-		StartCoroutine (CheckGameStatLoop ());
+		StartCoroutine ("CheckGameStatLoop");
 
 	}
 
@@ -253,12 +252,11 @@ public class GameManager : MonoBehaviour {
 		player.GetComponent<PlayerControl> ().enabled = false;
 		player.GetComponent<GunAnimations> ().enabled = false;
 		player.GetComponent<AudioSource> ().Stop ();
-		StopCoroutine (CheckGameStatLoop ());
+		StopCoroutine ("CheckGameStatLoop");
 		foreach (GameObject g in sombreroList) {
 			g.GetComponent<SombreroBehaviour> ().Freeze ();
 		}
 		audioManager.PauseSounds ();
-		// Clearing gamePlaying is what ends CheckGameStatLoop at its next check.
 		gamePlaying = false;
 	}
 

@@ -33,6 +33,9 @@ public class ScreenTests
         Assert.Contains("Time: 00:09", screen);
         Assert.Contains("Flap", screen);
         Assert.DoesNotContain("MainMenu", screen);
+        // A continue right after the pause runs one status loop: the clock counts one second a second.
+        game.Do("click PermanentButtReaction", "wait 0.1", "click Play", "wait 4");
+        Assert.Contains("Time: 00:13", game.Show());
     }
 
     [Fact]

@@ -89,8 +89,8 @@ namespace UnityEngine
 
         static bool Live(Component c) => !c.destroyed && c.gameObject.activeInHierarchy;
 
-        // Calls a method by name, whatever its access, if the behaviour's class has one.
-        internal static void Send(MonoBehaviour behaviour, string name, params object[] args)
+        // Calls a method by name, whatever its access, if the behaviour's class has one, and returns its result.
+        internal static object Send(MonoBehaviour behaviour, string name, params object[] args)
         {
             var type = behaviour.GetType();
             if (!methods.TryGetValue((type, name), out var method))
@@ -100,9 +100,9 @@ namespace UnityEngine
                         .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
                 methods[(type, name)] = method;
             }
-            if (method == null) return;
-            try { method.Invoke(behaviour, args); }
-            catch (TargetInvocationException e) { Log(e.InnerException); }
+            if (method == null) return null;
+            try { return method.Invoke(behaviour, args); }
+            catch (TargetInvocationException e) { Log(e.InnerException); return null; }
         }
 
         internal static void Awaken(MonoBehaviour behaviour)
@@ -131,14 +131,15 @@ namespace UnityEngine
             foreach (var child in gameObject.transform.children.ToArray()) Activate(child.gameObject);
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name = null)
         {
+            if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
             {
                 Console.Error.WriteLine("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var coroutine = new Coroutine { owner = owner, routine = routine };
+            var coroutine = new Coroutine { owner = owner, routine = routine, name = name };
             coroutines.Add(coroutine);
             Step(coroutine);
             return coroutine;

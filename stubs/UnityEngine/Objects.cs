@@ -148,6 +148,9 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.routine == routine);
+        // By name: starts the method of that name, and stops every routine that was started under it.
+        public Coroutine StartCoroutine(string methodName) => Engine.StartCoroutine(this, Engine.Send(this, methodName) as IEnumerator, methodName);
+        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.name == methodName);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
         public static void print(object message) => Console.Error.WriteLine(message);
@@ -157,6 +160,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string name;
         internal double resumeTime = -1;
         internal int resumeFrame;
     }

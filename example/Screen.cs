@@ -26,6 +26,7 @@ public partial class Game
             case "click":
                 var button = buttons.Keys.FirstOrDefault(b => b.name == rest && b.activeInHierarchy);
                 if (button == null) return "no " + rest + " button on the screen\n";
+                Engine.StartNew();
                 Engine.Call(buttons[button]);
                 Engine.Frame();
                 return "";

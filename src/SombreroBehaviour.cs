@@ -52,7 +52,6 @@ public class SombreroBehaviour : MonoBehaviour
 		SetProbabilityRanges();
 
 		agent = GetComponent<NavMeshAgent>();
-		standardSpeed = agent.speed;
 
 		sombreroCollider = GameManager.instance.sombreroStackCollider;
 		checkDelay = new WaitForSeconds(0.5f);
@@ -73,6 +72,12 @@ public class SombreroBehaviour : MonoBehaviour
 		playerControl = GameManager.instance.player.GetComponent<PlayerControl>();
 		sombreroStack = GameManager.instance.sombreroStack;
 		StartCoroutine(CheckArrival());
+	}
+
+	// Start runs after Spawner has set the level's speed.
+	private void Start()
+	{
+		standardSpeed = agent.speed;
 	}
 
 	public void Freeze()

@@ -65,15 +65,22 @@ public class GameFlowTests
     public void NumberKeysSwitchTheLevel()
     {
         var game = Play.Start();
-        game.Do("click NewGame", "press 2", "wait 0.2");
+        // The wave spawns on the tick at the end of the wait, and the pause comes before its Start.
+        game.Do("click NewGame", "press 2", "wait 0.167", "click PermanentButtReaction", "click Play");
         Assert.Contains("Level: Second Level", game.Show());
         Assert.Contains("Sombrero red walking price 50", game.Show());
         Assert.Equal(8 + 15 + 1, game.manager.sombreroList.Count);
         var wave = game.manager.sombreroList.Skip(8).Select(h => h.GetComponent<NavMeshAgent>()).ToArray();
-        var before = wave.Select(DistanceLeft).ToArray();
-        game.Do("wait 1");
-        for (int i = 0; i < wave.Length; i++)
-            Assert.Equal(before[i] - (i < 15 ? 11f : 16f), DistanceLeft(wave[i]), 0);
+        void WalkTheLevelsSpeeds()
+        {
+            var before = wave.Select(DistanceLeft).ToArray();
+            game.Do("wait 1");
+            for (int i = 0; i < wave.Length; i++)
+                Assert.Equal(before[i] - (i < 15 ? 11f : 16f), DistanceLeft(wave[i]), 0);
+        }
+        WalkTheLevelsSpeeds();
+        game.Do("click PermanentButtReaction", "click Play");
+        WalkTheLevelsSpeeds();
         game.Do("press 4", "wait 0.2");
         Assert.Contains("Level: Open End Level", game.Show());
         game.Do("press 0", "wait 0.2");

@@ -31,8 +31,7 @@ namespace UnityEngine
         {
             frameCount++;
             var all = objects.ToArray();
-            foreach (var b in Behaviours(all))
-                if (!b.started && b.enabled && Live(b)) { b.started = true; Send(b, "Start"); }
+            Starts(all);
             foreach (var b in Behaviours(all))
                 if (b.started && b.enabled && Live(b)) Send(b, "Update");
             foreach (var c in coroutines.ToArray())
@@ -49,6 +48,15 @@ namespace UnityEngine
             foreach (var gameObject in doomed.ToArray()) Kill(gameObject);
             doomed.Clear();
             Input.EndFrame();
+        }
+
+        /// <summary>A click is handled in the event system's Update, after the frame's Starts: the host calls this before it.</summary>
+        public static void StartNew() => Starts(objects.ToArray());
+
+        static void Starts(GameObject[] all)
+        {
+            foreach (var b in Behaviours(all))
+                if (!b.started && b.enabled && Live(b)) { b.started = true; Send(b, "Start"); }
         }
 
         /// <summary>Drops the whole scene, as loading a new one does, and sets time and input back.</summary>

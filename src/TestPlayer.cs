@@ -14,8 +14,8 @@ public class TestPlayer : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // No deltaTime, so movement and turning depend on frame rate.
+        // Movement has no deltaTime, so it depends on frame rate; turning runs in degrees per second.
         transform.Translate(Vector3.forward * Input.GetAxis("Vertical") * speed);
-        transform.Rotate(Vector3.up * Input.GetAxis("Horizontal") * rotationSpeed);
+        transform.Rotate(Vector3.up * Input.GetAxis("Horizontal") * rotationSpeed * Time.deltaTime);
     }
 }

@@ -53,11 +53,11 @@ public class TestObjectTests
     public void TestPlayerAndMoverMoveWithTheAxes()
     {
         var mover = Scene("Mover");
-        game.Do("hold Vertical 1", "wait 1", "release Vertical", "hold Horizontal 0.1", "wait 0.017", "release Horizontal");
+        game.Do("hold Vertical 1", "wait 1", "release Vertical", "hold Horizontal 0.1", "wait 1", "release Horizontal");
         Assert.Equal(20f + 6f, Target.position.z, 1);
         Assert.Equal(20f + 6f, mover.position.z, 1);
         Assert.Equal(15f, Target.rotation.eulerAngles.y, 1);
-        Assert.Equal(0.8f, mover.rotation.eulerAngles.y, 1);
+        Assert.Equal(48f, mover.rotation.eulerAngles.y, 1);
     }
 
     [Fact]

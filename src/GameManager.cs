@@ -156,8 +156,11 @@ public class GameManager : MonoBehaviour {
 		// showTime counts in 0.2-second steps, so it is game time, not wall time.
 		showTime += timeTick;
 		// Finishing the level is triggered by reaching the points goal or by running out of time.
+		// The rest of the tick is skipped, so no sombreros spawn behind the message board.
 		if (score >= currentLevel.minPointsForResolve || showTime >= currentLevel.levelMaxTime) {
 			ShowMessageBoard (currentLevel.levelCompletedMessage);
+			ShowGameStatus ();
+			return;
 		}
 
 		if (sombreroList.Count < currentLevel.normalSombreroSpawnRate) {

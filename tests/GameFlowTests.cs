@@ -36,16 +36,21 @@ public class GameFlowTests
     {
         var game = Play.Start();
         game.Do("click NewGame", "wait 0.1");
+        // The hat leaves the list 3 s later, so the level's last tick finds fewer than 8.
+        Play.Live("Sombrero")[0].GetComponent<SombreroBehaviour>().Disappear();
+        game.Do("wait 3");
         game.manager.score = 300;
         game.Do("wait 0.2");
         var screen = game.Show();
         Assert.Contains("  MessageBoard\n    Level0Message\n    [ContinueWithNextLevel]\n", screen);
         game.Do("wait 2");
-        Assert.Contains("Time: 00:00", game.Show());
+        Assert.Contains("Time: 00:03", game.Show());
+        Assert.Contains("Score: 300", game.Show());
+        Assert.Equal(7, Play.Live("Sombrero").Length);
         game.Do("click ContinueWithNextLevel", "wait 0.1");
         Assert.Contains("Level: First Level", game.Show());
         Assert.DoesNotContain("MessageBoard", game.Show());
-        game.Do("wait 8");
+        game.Do("wait 5");
         Assert.Contains("Sombrero green flying price 25", game.Show());
     }
 

@@ -174,6 +174,7 @@ public class ScoreStore : MonoBehaviour
         if (www.error != null)
         {
             infoText.text = "Error: " + www.error;
+            www.Dispose();
         }
         else
         {

@@ -26,7 +26,7 @@ public class Blink : MonoBehaviour {
 	public void ChangeMaterial (int count) {
 		// For a non-negative count this is true only when count is even. Even counts show the own
 		// materials and odd counts show ghostMat, so a countdown alternates between them.
-		if (Mathf.Round ((float)count) / 2.0f == count / 2) {
+		if (Mathf.Round (count) / 2.0f == count / 2) {
 			for (int i = 0; i < renderers.Length; i++) {
 				renderers [i].material = materials [i];
 			}

@@ -189,7 +189,7 @@ public class CollectableEffects : MonoBehaviour {
 
 	
 	private void ResetPilzEffect () {
-		GameManager.instance.player.GetComponent<PlayerControl>().inverseFactor = 1.0f;
+		playerControl.inverseFactor = 1.0f;
 	}
 
 	private void ResetTequilaEffect () {

@@ -214,11 +214,9 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private void SetNextLevel () {
-		int currentLevelIndex = currentLevel.levelNumber;
 		// Level numbers must match their index in levels. The last level has no next one, and this
 		// index throws.
-		Level nextLevel = levelDefs.levels [currentLevelIndex + 1];
-		currentLevel = nextLevel;
+		currentLevel = levelDefs.levels [currentLevel.levelNumber + 1];
 	}
 
 	public void ContinueWithNextLevel () {

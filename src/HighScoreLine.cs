@@ -13,12 +13,8 @@ public class HighScoreLine : MonoBehaviour
   /// Rows whose time stamp and name both match the entry stored in ScoreStore are turned red.
   /// </summary>
   public void Fill(string timeStamp, string playerName, int score, string comment) {
-    string entryTime;
-    string entryName;
     ScoreStore scoreStore = GameManager.instance.GetComponent<ScoreStore>();
-    entryTime = scoreStore.entryTime;
-    entryName = scoreStore.playerName;
-    if (timeStamp == entryTime && playerName == entryName) {
+    if (timeStamp == scoreStore.entryTime && playerName == scoreStore.playerName) {
       timeStampField.color = Color.red;
       playerNameField.color = Color.red;
       scoreField.color = Color.red;

@@ -34,7 +34,7 @@ public class Minimap : MonoBehaviour
         // Icons are pooled up to maxSombreros. More live sombreros than that would index past the
         // pool in Update.
         for (int i = 0; i < GameManager.instance.maxSombreros; i ++) {
-            GameObject newSombreroIcon = Instantiate(sombreroIcon) as GameObject;
+            GameObject newSombreroIcon = Instantiate(sombreroIcon);
             newSombreroIcon.transform.SetParent(transform);
             newSombreroIcon.SetActive(false);
             sombreroList.Add(newSombreroIcon);

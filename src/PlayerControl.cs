@@ -66,8 +66,7 @@ public class PlayerControl : MonoBehaviour {
     Vector3 rotation = new Vector3 (0.0f, transform.rotation.eulerAngles.y, Input.GetAxis("Horizontal")*-30);
     hull.rotation = Quaternion.Euler(rotation);
     // Eases baseOffset toward 0 at about deltaTime per frame.
-    var effectiveOffset = Mathf.Lerp(agent.baseOffset, 0f, 1f * Time.deltaTime);
-    agent.baseOffset = effectiveOffset;
+    agent.baseOffset = Mathf.Lerp(agent.baseOffset, 0f, 1f * Time.deltaTime);
     // The target is already scaled by deltaTime, and the 0.2 blend smooths changes in speed.
     effectiveSpeed = Mathf.Lerp(effectiveSpeed, speed * zuckerSpeedFactor * krautSpeedFactor * Time.deltaTime, 0.2f);
     effectiveRotationSpeed = Mathf.Lerp(effectiveRotationSpeed, rotationSpeed * zuckerSpeedFactor * krautSpeedFactor * Time.deltaTime, 0.2f);
@@ -78,8 +77,7 @@ public class PlayerControl : MonoBehaviour {
 
   private void Drive() {
 
-    var effectiveOffset = Mathf.Lerp(agent.baseOffset, 0f, 1f * Time.deltaTime);
-    agent.baseOffset = effectiveOffset;
+    agent.baseOffset = Mathf.Lerp(agent.baseOffset, 0f, 1f * Time.deltaTime);
     // When reversing, the steering and tilt are flipped so turns follow the direction of travel.
     rotDirection = Input.GetAxis("Vertical") >= 0 ? 1 : -1;
     effectiveSpeed = Mathf.Lerp(effectiveSpeed, speed * zuckerSpeedFactor * krautSpeedFactor * Time.deltaTime, 0.2f);
@@ -93,8 +91,7 @@ public class PlayerControl : MonoBehaviour {
       newZRot
     );
     // Lifts the cart by the tilt divided by 150, so 20 degrees of tilt gives about 0.13 units.
-    var newPosition = transform.position + new Vector3(0, Mathf.Abs(newZRot)/150, 0);
-    transform.position = newPosition;
+    transform.position += new Vector3(0, Mathf.Abs(newZRot)/150, 0);
     transform.rotation = Quaternion.Euler(newRotation);
     transform.Rotate(Vector3.up * effectiveRotationSpeed * Input.GetAxis("Horizontal") * rotDirection * inverseFactor);// for in game
     transform.Translate (Vector3.forward * effectiveSpeed * Input.GetAxis("Vertical"));  // for in game

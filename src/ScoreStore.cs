@@ -262,8 +262,6 @@ public class ScoreStore : MonoBehaviour
         int minutes = value / 60;
         int seconds = value % 60;
 
-        string timeValue = minutes.ToString("00") + ":" + seconds.ToString("00");
-
-        return timeValue;
+        return minutes.ToString("00") + ":" + seconds.ToString("00");
     }
 }

@@ -62,9 +62,7 @@ public class SombreroBehaviour : MonoBehaviour
 													 new Vector3(175f, 7f, 41),
 													 new Vector3(32, 7f, 175f) };
 
-		agent = GetComponent<NavMeshAgent>();
 		audioSource = GetComponent<AudioSource>();
-		checkDelay = new WaitForSeconds(0.5f);
 		flapSound = audioClips[0];
 		bangSound = audioClips[1];
 		arriveSound = audioClips[2];
@@ -242,7 +240,6 @@ public class SombreroBehaviour : MonoBehaviour
 	private void LeaveCollectable()
 	{
 		float dice = Random.value;
-		int currentNumber = - 1;
 
 		// *Wichtig SpawnProbapility muss für jedes Objekt separat gesetzt werden, ansonsten ist die Wahr
 		// scheinlichkeit auf Null gesetzt
@@ -252,10 +249,9 @@ public class SombreroBehaviour : MonoBehaviour
 		{
 			if (dice > spawnProbabilityRanges[i].x && dice <= spawnProbabilityRanges[i].y)
 			{
-				currentNumber = i;
-				GameObject gameObject = Instantiate(collectables[currentNumber]);
-				gameObject.transform.position = transform.position;
-				GameManager.instance.collectableList.Add(gameObject);
+				GameObject collectable = Instantiate(collectables[i]);
+				collectable.transform.position = transform.position;
+				GameManager.instance.collectableList.Add(collectable);
 				break;
 			}
 		}

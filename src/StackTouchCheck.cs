@@ -13,8 +13,7 @@ public class StackTouchCheck : MonoBehaviour
 	{
 		if (other.GetComponent<SombreroBehaviour>() != null)
 		{
-			Transform sombrero = other.transform;
-			sombrero.GetComponent<SombreroBehaviour>().SetHatOn();
+			other.GetComponent<SombreroBehaviour>().SetHatOn();
 			sombreroStack.SetSombreroPositions();
 		}
 	}

@@ -22,8 +22,7 @@ public class StarRotation : MonoBehaviour
 		// Sterne vorsortieren
 		for (int i = 1; i < children.Length; i++)
 		{
-			Transform childElement = children[i];				
-			stars.Add(childElement.gameObject);
+			stars.Add(children[i].gameObject);
 		}
 	}
 

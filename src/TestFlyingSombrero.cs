@@ -86,7 +86,7 @@ public class TestFlyingSombrero : MonoBehaviour
         agent.enabled = true;
         // Picks one of the fixed targetPoints at random; Random.Range with ints excludes the upper
         // bound, so every index is valid.
-        agent.destination = agent.destination = targetPoints[Random.Range(0, targetPoints.Length)];
+        agent.destination = targetPoints[Random.Range(0, targetPoints.Length)];
         StartCoroutine(CheckArrival());
     }
 
@@ -102,10 +102,7 @@ public class TestFlyingSombrero : MonoBehaviour
         // Example: with distance 20 and 10 travelled, the curve is read at 0.5 and scaled by
         // curveHeight.
         float height = flightCurve.Evaluate(distanceTraveled * streckFactor) * curveHeight;
-        Vector3 height3D = new Vector3(0.0f, height, 0.0f);
-        Vector3 newPosition = (linearPosition + height3D);
-
-        transform.position = newPosition;
+        transform.position = linearPosition + new Vector3(0.0f, height, 0.0f);
         transform.Rotate(Vector3.up * rotationSpeed * Time.deltaTime);
     }
 

@@ -14,10 +14,10 @@ public class FucktusGrow : MonoBehaviour {
 	private float startScale;
 	private float targetScale;
 	private float currentScale;
-	private float lerpFactor1;
+	private float handLerpFactor;
 
 	// MIDDLE FINGER
-	private float lerpFactor2;
+	private float fingerLerpFactor;
 	private float yRotation;
 	
 
@@ -36,12 +36,12 @@ public class FucktusGrow : MonoBehaviour {
 
 
 	private void HandGrowStep () {
-		currentScale = Mathf.Lerp (startScale, targetScale, lerpFactor1);
+		currentScale = Mathf.Lerp (startScale, targetScale, handLerpFactor);
 		transform.localScale = new Vector3 (currentScale, currentScale, currentScale);
 	}
 
 	private void FingerGrowStep () {
-		float currentFingerScaleZ = Mathf.Lerp (finger.transform.localScale.z, 1.0f, lerpFactor2);
+		float currentFingerScaleZ = Mathf.Lerp (finger.transform.localScale.z, 1.0f, fingerLerpFactor);
 		finger.transform.localScale = new Vector3 (finger.transform.localScale.x, finger.transform.localScale.y, currentFingerScaleZ);
 	}
 
@@ -50,8 +50,8 @@ public class FucktusGrow : MonoBehaviour {
 	/// clamps.
 	/// </summary>
 	IEnumerator HandGrow () {
-		while (lerpFactor1 < 1.0f) {
-			lerpFactor1 += 0.05f;
+		while (handLerpFactor < 1.0f) {
+			handLerpFactor += 0.05f;
 			HandGrowStep ();
 			yield return null;
 		}
@@ -63,8 +63,8 @@ public class FucktusGrow : MonoBehaviour {
 	/// gradually over about 100 frames.
 	/// </summary>
 	IEnumerator FingerGrow () {
-		while (lerpFactor2 < 1.0f) {
-			lerpFactor2 += 0.01f;
+		while (fingerLerpFactor < 1.0f) {
+			fingerLerpFactor += 0.01f;
 			FingerGrowStep ();
 			yield return null;
 		}

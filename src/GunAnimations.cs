@@ -43,10 +43,10 @@ public class GunAnimations : MonoBehaviour
         {
             var target = aimHit.point;
             var lookDir = (target - lauf.position).normalized;
-            var angle = Quaternion.LookRotation(lookDir);
-            if (Quaternion.Angle(transform.rotation, angle) < limitAngle)
+            var lookRotation = Quaternion.LookRotation(lookDir);
+            if (Quaternion.Angle(transform.rotation, lookRotation) < limitAngle)
             {
-                rot = angle;
+                rot = lookRotation;
             }
         }
 

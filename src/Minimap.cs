@@ -17,7 +17,7 @@ public class Minimap : MonoBehaviour
     private float mapScale = 1f;
 
 
-    private List<GameObject> sombreroList;
+    private List<GameObject> sombreroIcons;
     private List<GameObject> originalSombreroList;
 
 
@@ -29,7 +29,7 @@ public class Minimap : MonoBehaviour
         // Pixels per world unit along x. The same factor is used for z, so the map assumes a
         // square terrain.
         mapScale = rectTransform.rect.width/terrain.terrainData.size.x;
-        sombreroList = new List<GameObject>();
+        sombreroIcons = new List<GameObject>();
         player = GameManager.instance.player.transform;
         // Icons are pooled up to maxSombreros. More live sombreros than that would index past the
         // pool in Update.
@@ -37,7 +37,7 @@ public class Minimap : MonoBehaviour
             GameObject newSombreroIcon = Instantiate(sombreroIcon);
             newSombreroIcon.transform.SetParent(transform);
             newSombreroIcon.SetActive(false);
-            sombreroList.Add(newSombreroIcon);
+            sombreroIcons.Add(newSombreroIcon);
         }
 
     }
@@ -55,13 +55,13 @@ public class Minimap : MonoBehaviour
 
         for (int i = 0; i < GameManager.instance.sombreroList.Count; i ++) {
             Vector3 sombreroPosition = new Vector3(GameManager.instance.sombreroList[i].transform.position.x, GameManager.instance.sombreroList[i].transform.position.z, 0.0f);
-            sombreroList[i].transform.localPosition = sombreroPosition * mapScale;
-            sombreroList[i].SetActive(true);
+            sombreroIcons[i].transform.localPosition = sombreroPosition * mapScale;
+            sombreroIcons[i].SetActive(true);
         }
 
         // Pool icons beyond the current live count are hidden.
-        for (int i = GameManager.instance.sombreroList.Count; i < sombreroList.Count; i ++) {
-            sombreroList[i].SetActive(false);
+        for (int i = GameManager.instance.sombreroList.Count; i < sombreroIcons.Count; i ++) {
+            sombreroIcons[i].SetActive(false);
         }
 
 

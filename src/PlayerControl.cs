@@ -52,9 +52,9 @@ public class PlayerControl : MonoBehaviour {
   }
 
   private void EndFlight() {
-    int flight = 1 << NavMesh.GetAreaFromName("Walkable");
+    int walkable = 1 << NavMesh.GetAreaFromName("Walkable");
     agent.enabled = false;
-    agent.areaMask = flight;
+    agent.areaMask = walkable;
     agent.baseOffset = 8f;
     agent.enabled = true;
     zRotFactor = standardSideRotFactor;

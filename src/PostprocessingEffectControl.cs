@@ -154,9 +154,9 @@ public class PostprocessingEffectControl : MonoBehaviour
     settings.channelMixer.green = green;
     settings.channelMixer.blue = blue;
     colorGrading.settings = settings;
-    ChromaticAberrationModel.Settings settings2 = chromaticAberration.settings;
-    settings2.intensity = aberrationIntensity;
-    chromaticAberration.settings = settings2;
+    ChromaticAberrationModel.Settings aberrationSettings = chromaticAberration.settings;
+    aberrationSettings.intensity = aberrationIntensity;
+    chromaticAberration.settings = aberrationSettings;
   }
 
   public void StartBlur() {

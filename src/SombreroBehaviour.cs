@@ -127,8 +127,8 @@ public class SombreroBehaviour : MonoBehaviour
 	private void FlightStep()
 	{
 		linearPosition += targetDir * flightSpeed * Time.deltaTime;
-		float distance = (linearPosition - startPosition).magnitude;
-		float curveValue = flightCurve.Evaluate(distance * streckFactor) * curveHeight;
+		float distanceTraveled = (linearPosition - startPosition).magnitude;
+		float curveValue = flightCurve.Evaluate(distanceTraveled * streckFactor) * curveHeight;
 		Vector3 curveVector = linearPosition + new Vector3(0, curveValue, 0);
 		transform.position = curveVector;
 		transform.Rotate(Vector3.up * rotationSpeed * Time.deltaTime);

@@ -29,8 +29,8 @@ public class SombreroStack : MonoBehaviour
 
 	private void CalculateSwingAnle()
 	{
-		Vector3 distance = headTop.position - stackTopPosition;
-		velocity += distance * adaptFactor;
+		Vector3 headOffset = headTop.position - stackTopPosition;
+		velocity += headOffset * adaptFactor;
 		velocity *= 0.8f;
 		stackTopPosition += velocity;
 		Vector3 stackTargetDir = (stackTopPosition - transform.position);

@@ -83,9 +83,9 @@ public class Spawner : MonoBehaviour
 
 	public void SpawnFlyingSombrero()
 	{
-		Vector3 target_Position = target.position + target.transform.forward * Random.Range(20f, 25f);
-		target_Position.y = 10;
-		target_Position += new Vector3(0, 10f, 0) + Random.insideUnitSphere * 5;
+		Vector3 spawnPos = target.position + target.transform.forward * Random.Range(20f, 25f);
+		spawnPos.y = 10;
+		spawnPos += new Vector3(0, 10f, 0) + Random.insideUnitSphere * 5;
 
 		GameObject sombrero = Instantiate(sombreroPrefab);
 		sombrero.GetComponent<Renderer>().material.color = Color.green;
@@ -93,7 +93,7 @@ public class Spawner : MonoBehaviour
 		sombrero.GetComponent<SombreroBehaviour>().maxShots = currentLevel.normalSombreroMaxShots;
 		GameManager.instance.sombreroList.Add(sombrero);
 		GameManager.instance.flyingSombreroSiesta = Random.Range(60, 90);
-		sombrero.transform.position = target_Position;
+		sombrero.transform.position = spawnPos;
 		sombrero.GetComponent<SombreroBehaviour>().StartFlight();
 	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Per-level settings; durations are seconds and spawn rates are percentages.
+/// Per-level settings; durations are seconds and spawn rates are sombreros per wave.
 /// </summary>
 public class Level
 {
@@ -16,7 +16,7 @@ public class Level
     /// Whether flying hats appear in this level.
     /// </summary>
     public bool flyingSombreros;                // are there, yes or no?
-    public int normalSombreroSpawnRate;         // how often in %
+    public int normalSombreroSpawnRate;         // how many per wave
     public int redSombreroSpawnRate;
     public float normalSombreroSpeed;
     public float redSombreroSpeed;

@@ -166,7 +166,7 @@ public class SombreroBehaviour : MonoBehaviour
 
 			GameObject disappear = Instantiate(disappearCloud);
 			disappear.transform.position = transform.position + new Vector3(0, 1f, 0);
-			if (price == 5)
+			if (price == GameManager.instance.currentLevel.normalSombreroPrice)
 			{
 				if (shots >= GameManager.instance.currentLevel.normalSombreroMaxShots)
 				{

@@ -27,7 +27,7 @@ public class SombreroStack : MonoBehaviour
 		adaptFactor = 0.1f;
 	}
 
-	private void CalculateSwingAnle()
+	private void CalculateSwingAngle()
 	{
 		Vector3 headOffset = headTop.position - stackTopPosition;
 		velocity += headOffset * adaptFactor;
@@ -51,6 +51,6 @@ public class SombreroStack : MonoBehaviour
 
 	private void Update()
 	{
-		CalculateSwingAnle();
+		CalculateSwingAngle();
 	}
 }

@@ -54,12 +54,12 @@ public class TestFlyingSombrero : MonoBehaviour
         };
 
         audioManager = GameManager.instance.GetComponent<AudioManager>();
-        StartFligth();
+        StartFlight();
     }
 
     //===== Start and End ==============================================================
 
-    public void StartFligth()
+    public void StartFlight()
     {
         // Peak height of the arc for this flight, between 5 and 10 units above the straight line.
         curveHeight = Random.Range(5.0f, 10.0f);

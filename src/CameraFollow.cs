@@ -13,7 +13,7 @@ public class CameraFollow : MonoBehaviour {
 	/// is 7 up and 10.5 back, tilted 12 degrees downward.
 	/// </summary>
 	public void Follow () {
-		Vector3 targetPos = player.position + new Vector3 (0.0f, offset, 0.0f) - player.transform.forward * offset * 1.5f;
+		Vector3 targetPos = player.position + new Vector3 (0.0f, offset, 0.0f) - player.forward * offset * 1.5f;
 		// Lerping by a fixed factor every frame closes half the gap per frame at 0.5, so smoothing
 		// depends on frame rate.
 		transform.position = Vector3.Lerp (transform.position, targetPos, lerpFactor);

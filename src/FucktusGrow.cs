@@ -41,8 +41,8 @@ public class FucktusGrow : MonoBehaviour {
 	}
 
 	private void FingerGrowStep () {
-		float currentFingerScaleZ = Mathf.Lerp (finger.transform.localScale.z, 1.0f, fingerLerpFactor);
-		finger.transform.localScale = new Vector3 (finger.transform.localScale.x, finger.transform.localScale.y, currentFingerScaleZ);
+		float currentFingerScaleZ = Mathf.Lerp (finger.localScale.z, 1.0f, fingerLerpFactor);
+		finger.localScale = new Vector3 (finger.localScale.x, finger.localScale.y, currentFingerScaleZ);
 	}
 
 	/// <summary>

@@ -83,7 +83,7 @@ public class Spawner : MonoBehaviour
 
 	public void SpawnFlyingSombrero()
 	{
-		Vector3 spawnPos = target.position + target.transform.forward * Random.Range(20f, 25f);
+		Vector3 spawnPos = target.position + target.forward * Random.Range(20f, 25f);
 		spawnPos.y = 10;
 		spawnPos += new Vector3(0, 10f, 0) + Random.insideUnitSphere * 5;
 

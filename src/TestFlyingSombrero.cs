@@ -119,7 +119,7 @@ public class TestFlyingSombrero : MonoBehaviour
         GetComponent<TestSombrero>().enabled = true;
         GetComponent<NavMeshAgent>().enabled = true;
         GetComponent<NavMeshAgent>().destination = target.position;
-        GetComponent<TestFlyingSombrero>().enabled = false;
+        enabled = false;
     }
 
     //===== Interactions ===============================================================
@@ -133,7 +133,7 @@ public class TestFlyingSombrero : MonoBehaviour
         transform.SetParent(target);
         GetComponent<NavMeshAgent>().enabled = false;
         GetComponent<TestSombrero>().enabled = false;
-        GetComponent<TestFlyingSombrero>().enabled = false;
+        enabled = false;
         print("Hat On: " + transform.position.ToString());
     }
 

@@ -30,7 +30,7 @@ public class TestSpawner : MonoBehaviour
             // Warp places the agent on the NavMesh at the new position; setting only the transform
             // can leave the agent at its old location.
             agent.Warp(position);
-            agent.destination = target.transform.position;
+            agent.destination = target.position;
         }
     }
 
@@ -38,7 +38,7 @@ public class TestSpawner : MonoBehaviour
     {
         // About 15 to 20 units in front of the target, 5 to 10 up, jittered by up to 5 in any
         // direction.
-        Vector3 position = target.position + target.transform.forward * Random.Range(15f, 20f) + 
+        Vector3 position = target.position + target.forward * Random.Range(15f, 20f) + 
                           new Vector3(0.0f, Random.Range(5.0f, 10.0f), 0.0f) + 
                           Random.insideUnitSphere * 5.0f;
         GameObject newHat = Instantiate(sombreroPrefab);
